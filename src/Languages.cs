@@ -37,7 +37,7 @@ public static class Languages
 	/// The arrays of each pair must keep the same order and length, since callers use one index for
 	/// both languages.
 	/// </summary>
-	private static string[] share_en = {"Casle Decline - Let's play!",
+	private static string[] share_en = {"Castle Decline - Let's play!",
 				  string.Empty};
 
 	//texts for loading and errors

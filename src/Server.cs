@@ -135,7 +135,7 @@ public class Server : MonoBehaviour {
 			stg.StartGame();
 		}
 
-		AndroidToast.ShowToastNotification ("Connceted");
+		AndroidToast.ShowToastNotification ("Connected");
 		game_started = true;
 	}
 	public void SendDaten(string msg)
