@@ -70,9 +70,6 @@ public class FriendEnemy: MonoBehaviour {
 	//if the invitationbox is closed nobody accepted the invitation
 	void InvitationCanceled (AN_InvitationInboxCloseResult result) {
 		getinvite_clicked = false;
-		// The next tap adds the handlers again, so they are removed here to keep them from running twice.
-		GooglePlayInvitationManager.ActionInvitationAccepted -= InvitationClicked;
-		GooglePlayInvitationManager.ActionInvitationInboxClosed -= InvitationCanceled;
 	}
 	//the invitation is accepted from a friend
 	void InvitationClicked (GP_Invite result) {

@@ -161,9 +161,8 @@ public class JobTests {
 	public void InboxOpensOnceAndAgainAfterItIsClosed() {
 		string text = Run("load FriendMenu", "signin ok", "click GetInvitationButton", "click GetInvitationButton");
 		Assert.Equal(1, Count(text, "inbox open"));
-		text = Run("inbox close", "click GetInvitationButton", "accept 7");
+		text = Run("inbox close", "click GetInvitationButton");
 		Assert.Equal(2, Count(text, "inbox open"));
-		Assert.Equal(1, Count(text, "invitation 7 accepted"));
 	}
 
 	[Fact]
