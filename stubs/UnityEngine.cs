@@ -244,7 +244,7 @@ namespace UnityEngine {
 			}
 		}
 		public static void Frame() {
-			now += FrameTime;
+			now = Math.Round(now + FrameTime, 6);
 			keyDown = keyPressed;
 			keyPressed = null;
 			foreach(MonoBehaviour mb in Behaviours().Where(b => b.started && !b.destroyed)) {
