@@ -75,8 +75,8 @@ public static class Host {
 		Engine.Frame();
 	}
 
-	// Passes on one typed command, then the game runs one frame; false when the command is unknown.
-	public static bool Command(string line) {
+	// Passes on one typed command, then the game runs one frame.
+	public static void Command(string line) {
 		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		string arg = words.Length > 1 ? words[1] : null;
 		bool known = true;
@@ -85,7 +85,6 @@ public static class Host {
 			Console.WriteLine("unknown command: " + line);
 		}
 		Engine.Frame();
-		return known;
 	}
 
 	static bool Do(string command, string arg) {
@@ -110,12 +109,13 @@ public static class Host {
 					Text text = go.GetComponents<Text>().FirstOrDefault();
 					SpriteRenderer sprite = go.GetComponents<SpriteRenderer>().FirstOrDefault();
 					Console.WriteLine(go.name + " " + go.transform.position + (go.activeSelf ? "" : " inactive")
-						+ (text != null ? " text \"" + text.text.Trim() + "\" alpha " + Alpha(text.color) : "")
-						+ (sprite != null ? " alpha " + Alpha(sprite.color) : ""));
+						+ (text != null ? " text \"" + text.text.Trim() + "\" alpha " + Engine.Format(text.color.a) : "")
+						+ (sprite != null ? " alpha " + Engine.Format(sprite.color.a) : ""));
 				}
 				return true;
 			case "click":
-				return Click(arg);
+				Click(arg);
+				return true;
 			case "signin":
 				if(arg != "ok" && arg != "fail") return false;
 				GooglePlayConnection.SignInFinished(arg == "ok");
@@ -159,22 +159,17 @@ public static class Host {
 		return false;
 	}
 
-	static string Alpha(UnityEngine.Color color) {
-		return Engine.Format(color.a);
-	}
-
 	// A button: calls the public method of that name of the scene's script that has it.
-	static bool Click(string arg) {
+	static void Click(string arg) {
 		string[] words = (arg ?? "").Split(' ', 2);
 		foreach(MonoBehaviour script in Engine.Behaviours()) {
 			MethodInfo method = script.GetType().GetMethod(words[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 			if(method != null && method.GetParameters().Length == words.Length - 1) {
 				method.Invoke(script, words.Skip(1).ToArray());
-				return true;
+				return;
 			}
 		}
 		Console.WriteLine("no button here calls " + arg);
-		return true;
 	}
 
 	static void Main() {
