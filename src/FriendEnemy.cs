@@ -46,6 +46,8 @@ public class FriendEnemy: MonoBehaviour {
 		// reaches ConnectionFinished.
 		if(GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED) {
 			connected = true;
+			SA_Singleton<GooglePlayInvitationManager>.instance.RegisterInvitationListener();
+			GooglePlayInvitationManager.ActionInvitationReceived += ActionInvitationReceived;
 		} else {
 			connected = false;
 			SA_Singleton<GooglePlayConnection>.instance.connect();
@@ -58,7 +60,8 @@ public class FriendEnemy: MonoBehaviour {
 			//set variables
 			getinvite_clicked = true;
 
-			//register for events when the friend accept the invitation
+			//register for events when the friend accept the invitation, once even if the inbox was opened before
+			GooglePlayInvitationManager.ActionInvitationAccepted -= InvitationClicked;
 			GooglePlayInvitationManager.ActionInvitationAccepted += InvitationClicked;
 			// Closing the inbox without accepting resets the guard so the button works again.
 			GooglePlayInvitationManager.ActionInvitationInboxClosed += InvitationCanceled;
@@ -102,7 +105,8 @@ public class FriendEnemy: MonoBehaviour {
 	}
 	//when the user get an invitation
 	void ActionInvitationReceived(GP_Invite invitation) {
-		//register for the event when a friend accept our invitation
+		//register for the event when a friend accept our invitation, once for all invitations
+		GooglePlayInvitationManager.ActionInvitationAccepted -= InvitationClicked;
 		GooglePlayInvitationManager.ActionInvitationAccepted += InvitationClicked;
 
 		//open the invitationbox
@@ -119,7 +123,7 @@ public class FriendEnemy: MonoBehaviour {
 			//register for events, what happens after the friend accept and connect to the room
 			GooglePlayRTM.ActionInvitationBoxUIClosed += FriendInvited;
 			// Either the box closing or the peer connecting may come first; both handlers stay
-			// attached until FriendConnected removes them.
+			// attached until FriendConnected, a cancelled box or a No in the retry dialog removes them.
 			GooglePlayRTM.ActionP2PConnected += FriendConnected;
 
 			//open the window for inviting friends
@@ -128,8 +132,6 @@ public class FriendEnemy: MonoBehaviour {
 	}
 	//if the user didnt invite a friend close the event and if the user pressed the invite button than open the preloader to wait for the friend
 	void FriendInvited(AndroidActivityResult result) {
-		// A failed or cancelled box result leaves setinvite_clicked true, so the invite button
-		// stays blocked after that.
 		if(result.IsSucceeded && !waiting_for_opponent) {
 			//wait for the opponent to join the room
 			StopCoroutine(WaitForOpponent());
@@ -137,6 +139,11 @@ public class FriendEnemy: MonoBehaviour {
 			// waiting_for_opponent check inside WaitForOpponent is what prevents a second timer.
 			StartCoroutine(WaitForOpponent());
 			AndroidNativeUtility.ShowPreloader(Languages.GetMultiplayer(2), Languages.GetMultiplayer(6));
+		} else if(!result.IsSucceeded) {
+			//nobody is invited: deregister of events and free the invite button
+			setinvite_clicked = false;
+			GooglePlayRTM.ActionInvitationBoxUIClosed -= FriendInvited;
+			GooglePlayRTM.ActionP2PConnected -= FriendConnected;
 		}
 	}
 	//25 seconds to wait for the friend
@@ -172,7 +179,8 @@ public class FriendEnemy: MonoBehaviour {
 				//leave room and deregister of event
 				SA_Singleton<GooglePlayRTM>.instance.LeaveRoom();
 				setinvite_clicked = false;
-				GooglePlayConnection.ActionConnectionResultReceived -= ConnectionFinished;
+				GooglePlayRTM.ActionInvitationBoxUIClosed -= FriendInvited;
+				GooglePlayRTM.ActionP2PConnected -= FriendConnected;
 			}
 		}
 	}
@@ -209,7 +217,7 @@ public class FriendEnemy: MonoBehaviour {
 			msg = AndroidMessage.Create(Languages.GetMenu(2), Languages.GetMenu(3));
 			msg.OnComplete += ErrorWithGoogle;
 			error_showed = true;
-		} else {
+		} else if(result.IsSuccess) {
 			//set variables
 			connected = true;
 

@@ -161,13 +161,15 @@ public class JobTests {
 	public void InboxOpensOnceAndAgainAfterItIsClosed() {
 		string text = Run("load FriendMenu", "signin ok", "click GetInvitationButton", "click GetInvitationButton");
 		Assert.Equal(1, Count(text, "inbox open"));
-		text = Run("inbox close", "click GetInvitationButton");
+		text = Run("inbox close", "click GetInvitationButton", "accept 7");
 		Assert.Equal(2, Count(text, "inbox open"));
+		Assert.Equal(1, Count(text, "invitation 7 accepted"));
 	}
 
 	[Fact]
 	public void ArrivingInvitationOpensTheInbox() {
 		Assert.Contains("inbox open", Run("load FriendMenu", "signin ok", "invite 9"));
+		Assert.Equal(1, Count(Run("invite 10", "accept 10"), "invitation 10 accepted"));
 	}
 
 	// Job 10
@@ -189,6 +191,15 @@ public class JobTests {
 		Assert.Equal(2, Count(text, dialog));
 		text = Run("no", "click SetInvitationButton");
 		Assert.Contains("room left", text);
+		Assert.Equal(2, Count(text, "invite box open"));
+		// After a second No no handler of this menu is left to answer in the next one.
+		text = Run("box ok", "wait 25", "no", "key escape", "click LoadScene FriendMenu", "click SetInvitationButton", "box ok");
+		Assert.Equal(1, Count(text.Substring(text.LastIndexOf("[scene] FriendMenu")), "[preloader] Loading..."));
+	}
+
+	[Fact]
+	public void CancelledInviteBoxFreesTheButton() {
+		string text = Run("load FriendMenu", "signin ok", "click SetInvitationButton", "box cancel", "click SetInvitationButton");
 		Assert.Equal(2, Count(text, "invite box open"));
 	}
 
