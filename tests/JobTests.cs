@@ -192,7 +192,7 @@ public class JobTests {
 		text = Run("no", "click SetInvitationButton");
 		Assert.Contains("room left", text);
 		Assert.Equal(2, Count(text, "invite box open"));
-		// After a second No no handler of this menu is left to answer in the next one.
+		// After a second No, no handler of this menu is left to answer in the next one.
 		text = Run("box ok", "wait 25", "no", "key escape", "click LoadScene FriendMenu", "click SetInvitationButton", "box ok");
 		Assert.Equal(1, Count(text.Substring(text.LastIndexOf("[scene] FriendMenu")), "[preloader] Loading..."));
 	}
