@@ -8,7 +8,7 @@ using Xunit;
 // The scripts share static state (the loaded scene, Google Play's events).
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test runs the jobs of ../shared/jobs.md through the example's host and scene table.
+// Each test runs the scripts through the example's host and scene table.
 public class JobTests {
 	readonly StringWriter output = new StringWriter();
 
@@ -38,7 +38,7 @@ public class JobTests {
 		return Run("data " + (draw + delta), "wait 0.5");
 	}
 
-	// Job 1: the menu box starts at y 1050 and slides down to its place, or a little below it.
+	// The menu box starts at y 1050 and slides down to its place, or a little below it.
 	[Fact]
 	public void MenuBoxSlidesIn() {
 		Assert.Equal(1040f, Position("menu box").y, 2);
@@ -46,14 +46,13 @@ public class JobTests {
 		Assert.InRange(Position("menu box").y, 390f, 400f);
 	}
 
-	// Job 2
 	[Fact]
 	public void ButtonLoadsTheSceneItNames() {
 		Run("click LoadScene PlayMenu");
 		Assert.Equal("PlayMenu", Application.loadedLevelName);
 	}
 
-	// Job 3: every scene of BackScript's table to its target.
+	// Every scene of BackScript's table to its target.
 	[Theory]
 	[InlineData("PlayMenu", "MainMenu")]
 	[InlineData("Share", "MainMenu")]
@@ -73,7 +72,6 @@ public class JobTests {
 		Assert.True(Engine.quit);
 	}
 
-	// Job 4
 	[Fact]
 	public void TutorialShowsItsTextsAndEndsWithTheMenu() {
 		string text = Run("load Tutorial", "wait 100");
@@ -89,7 +87,7 @@ public class JobTests {
 		Assert.True(Position("menu").y <= -62f);
 	}
 
-	// Job 5: one index of each array, and an index past the end.
+	// One index of each array, and an index past the end.
 	[Theory]
 	[InlineData("de_DE.UTF-8", "Zum Schutz hast du noch eine Mauer.", "Castle Decline - Lass uns spielen!", "Verbindung fehlgeschlagen", "Verbindung unterbrochen", "Ja")]
 	[InlineData("C.UTF-8", "As protection you have a wall.", "Castle Decline - Let's play!", "Connection failed", "Interrupted connection", "Yes")]
@@ -100,7 +98,6 @@ public class JobTests {
 		Assert.All(new[] { Languages.GetTutorial(11), Languages.GetShare(2), Languages.GetMenu(4), Languages.GetMultiplayer(9), Languages.GetDefault(2) }, Assert.Empty);
 	}
 
-	// Job 6
 	[Fact]
 	public void ShareButtonsOpenTheShareSheet() {
 		string text = Run("load Share", "click ShareGooglePlus", "click ShareFacebook", "click ShareTwitter", "click ShareOthers");
@@ -109,7 +106,6 @@ public class JobTests {
 		}
 	}
 
-	// Job 7
 	[Fact]
 	public void RandomButtonSignsInThenLoadsTheMatch() {
 		Run("load PlayMenu", "click RandomButtonClicked", "signin ok");
@@ -129,7 +125,6 @@ public class JobTests {
 		Assert.Equal("RandomPlayer", Application.loadedLevelName);
 	}
 
-	// Job 8
 	[Fact]
 	public void AcceptedGameRequestStartsTheFriendGame() {
 		string text = Run("signin ok", "accept 5");
@@ -148,7 +143,6 @@ public class JobTests {
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
-	// Job 9
 	[Fact]
 	public void InboxAcceptsAGameRequest() {
 		string text = Run("load FriendMenu", "signin ok", "click GetInvitationButton", "accept 7", "wait 1");
@@ -172,7 +166,6 @@ public class JobTests {
 		Assert.Equal(1, Count(Run("invite 10", "accept 10"), "invitation 10 accepted"));
 	}
 
-	// Job 10
 	[Fact]
 	public void InvitedFriendJoinsTheMatch() {
 		string text = Run("load FriendMenu", "signin ok", "click SetInvitationButton", "click SetInvitationButton", "box ok");
@@ -210,7 +203,7 @@ public class JobTests {
 		Assert.Equal("PlayMenu", Application.loadedLevelName);
 	}
 
-	// Job 11: the lower draw is host and starts, the higher is not.
+	// The lower draw is host and starts, the higher is not.
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(-1, false)]
